@@ -509,7 +509,7 @@ namespace BriraFen.LU
             this.lnkProcessStart.TabIndex = 5;
             this.lnkProcessStart.TabStop = true;
             this.lnkProcessStart.Text = "StartProcess";
-            this.lnkProcessStart.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lnkProcessStart.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lnkProcessStart.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkProcessStart_LinkClicked);
             // 
             // updateController

@@ -92,6 +92,7 @@ namespace BriraFen.LU.UI
             Configuration.ProxyDomain = this.tbProxyDomain.Text;
             Configuration.ProxyUserName = this.tbUsername.Text;
             Configuration.ProxyPassword = this.tbPassword.Text;
+            Configuration.Save();
         }
 
         #endregion

@@ -15,7 +15,6 @@ namespace Kjs.AppLife.Update.Controller
 {
     public enum ApplyUpdateOptions
     {
-        None,
         ShowUpdateMessage
     }
 

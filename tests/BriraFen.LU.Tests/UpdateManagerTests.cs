@@ -165,11 +165,8 @@ namespace BriraFen.LU.Tests
         {
             try
             {
-                using (UpdateLocation location = new UpdateLocation())
                 using (UpdateManager form = Open())
                 {
-                    location.Publish("/demo/version.txt", "1.0.0.0");
-                    Configure("UpdateUrl", location.Url);
                     ProxyControl proxy = SelectProxyTab(form);
                     Get<CheckBox>(proxy, "cbProxyVerwenden").Checked = true;
                     Get<CheckBox>(proxy, "cbByPassOnLocal").Checked = true;

@@ -86,8 +86,17 @@ namespace BriraFen.LU
             foreach (Process pp in p)
             {
                 // Running copies are killed without asking, so they cannot hold files the update
-                // replaces.
-                pp.Kill();
+                // replaces. One that has exited meanwhile or may not be ended is passed over.
+                try
+                {
+                    pp.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                catch (Win32Exception)
+                {
+                }
             }
         }
 
@@ -105,7 +114,16 @@ namespace BriraFen.LU
 
             foreach (Process pp in p)            
             {
-                pp.Kill();               
+                try
+                {
+                    pp.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                catch (Win32Exception)
+                {
+                }
             }
         }
         #endregion
@@ -162,7 +180,15 @@ namespace BriraFen.LU
 
         public void OnCheckUpdate()
         {
-            ConfigureUpdateController();
+            try
+            {
+                ConfigureUpdateController();
+            }
+            catch (UriFormatException ex)
+            {
+                MessageBox.Show(this, string.Format("Die Proxy-Adresse ist ungültig:\r\n{0}", ex.Message), "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             try
             {
@@ -176,9 +202,12 @@ namespace BriraFen.LU
                     // Display download dialog
                     try
                     {
-                        // A failure here returns at once, so ApplyUpdate only runs after a
-                        // completed download.
-                        UpdateController.ShowDownloadUpdateDialog(this);
+                        // A failure or a cancelled download returns at once, so ApplyUpdate only
+                        // runs after a completed download.
+                        if (!UpdateController.ShowDownloadUpdateDialog(this))
+                        {
+                            return;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -276,6 +305,12 @@ namespace BriraFen.LU
                 UpdateController.ProxyUserName = Adam.Proxy.ProxyUserName;
                 UpdateController.ProxyPassword = Adam.Proxy.ProxyPassword;
 			}            
+            else
+            {
+                // Clears the address and auto-detection that an earlier check with the proxy set.
+                UpdateController.ProxyAddress = null;
+                UpdateController.AutoDetectProxy = false;
+            }
         }
 
         private void ProxyControl_Load(object sender, EventArgs e)
@@ -321,6 +356,10 @@ namespace BriraFen.LU
             {
                 updateController.Dispose();
                 updateController = null;
+            }
+            if (disposing && (components != null))
+            {
+                components.Dispose();
             }
             base.Dispose(disposing);
         }

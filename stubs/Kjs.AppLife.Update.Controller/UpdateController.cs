@@ -88,8 +88,8 @@ namespace Kjs.AppLife.Update.Controller
             return version > host.GetName().Version;
         }
 
-        /// <summary>Lädt das Paket der neuesten Version in eine temporäre Datei.</summary>
-        public void ShowDownloadUpdateDialog(IWin32Window owner)
+        /// <summary>Lädt das Paket der neuesten Version in eine temporäre Datei; true, wenn es geladen ist.</summary>
+        public bool ShowDownloadUpdateDialog(IWin32Window owner)
         {
             package = Path.GetTempFileName();
             Request(client =>
@@ -97,6 +97,7 @@ namespace Kjs.AppLife.Update.Controller
                 client.DownloadFile(Url(version + ".zip"), package);
                 return package;
             });
+            return true;
         }
 
         /// <summary>Entpackt das geladene Paket in den Ordner der Host-Anwendung.</summary>

@@ -196,7 +196,24 @@ namespace BriraFen.LU.Tests
             }
             finally
             {
-                new ProxyConfiguration().Reset();
+                ProxyConfiguration saved = new ProxyConfiguration();
+                saved.Reset();
+                // Mono schreibt nach Reset nur geänderte Werte zurück.
+                saved.ProxyVerwenden = false;
+                saved.Save();
+            }
+        }
+
+        [Fact]
+        public void Update_ReportsAnInvalidProxyAddressAndStaysOpen()
+        {
+            using (UpdateManager form = Open())
+            {
+                Get<Adam>(form, "adam").Proxy.ProxyVerwenden = true;
+                Get<Adam>(form, "adam").Proxy.ProxyAddress = "";
+
+                Assert.StartsWith("Fehler: Die Proxy-Adresse ist ungültig:", Assert.Single(Update(form, "geheim")));
+                Assert.False(form.IsDisposed);
             }
         }
 

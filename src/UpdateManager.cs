@@ -240,9 +240,7 @@ namespace BriraFen.LU
             }
             catch (DownloadException f)
             {
-                WebException iex = null;
-
-                iex = f.InnerException as WebException;
+                WebException iex = f.InnerException as WebException;
 
                 // A DownloadException without an inner WebException, or with any other status,
                 // falls back to the generic error message.

@@ -15,7 +15,7 @@ using Xunit;
 namespace BriraFen.LU.Tests
 {
     /// <summary>
-    /// Die Jobs des Liveupdate-Fensters, durch UpdateManager, wie Program es startet. Die
+    /// Die Aufgaben des Liveupdate-Fensters, durch UpdateManager, wie Program es startet. Die
     /// Einstellungen kommen aus App.config; ein Test ändert sie nur im Speicher.
     /// </summary>
     public class UpdateManagerTests : IDisposable
